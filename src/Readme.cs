@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+public class Readme : ScriptableObject
+{
+    public Texture2D icon;
+    public string title;
+
+    public Section[] sections;
+
+    public bool loadedLayout;
+
+    /// <summary>
+    /// Serializable lets Unity save each Section inside the sections array of the asset.
+    /// </summary>
+    [Serializable]
+    public class Section
+    {
+        public string heading;
+        public string text;
+        public string linkText;
+        public string url;
+    }
+}
