@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PlayerMoveController : MonoBehaviour
+{
+    public void SetPlayerPos(Vector3 pos)
+    {
+        transform.position = pos;
+    }
+}
