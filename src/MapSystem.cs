@@ -93,6 +93,9 @@ public class MapSystem : MonoBehaviour
             ReadText(mapText.text, mapData);
             ReadText(notEntryText.text, notEntryData);
             CreateMap(mapData, mapObjects);
+            itemData = new int[mapSize.y, mapSize.x];
+            ReadText(itemText.text, itemData);
+            CreateItem(itemData);
         }
         else
         {
@@ -143,6 +146,9 @@ public class MapSystem : MonoBehaviour
                         break;
                     case MapType.Road:
                         CreateRoad(pos);
+                        break;
+                    case MapType.Start:
+                        CreateStartPos(pos);
                         break;
                     case MapType.Goal:
                         CreateGoalPos(pos);
@@ -424,16 +430,21 @@ public class MapSystem : MonoBehaviour
             {
                 Vector2Int pos = new Vector2Int(x, y);
 
+                Vector3 posWorld = new Vector3(x * CreateOffset.x, 0 * CreateOffset.y, y * CreateOffset.z);
+
                 ItemType item = (ItemType)GetData(data, pos);
                 switch (item)
                 {
                     case ItemType.None:
                         break;
                     case ItemType.Key0:
+                        Instantiate(itemObjects[0], posWorld, Quaternion.identity, itemCreateTransform);
                         break;
                     case ItemType.Key1:
+                        Instantiate(itemObjects[1], posWorld, Quaternion.identity, itemCreateTransform);
                         break;
                     case ItemType.Stone:
+                        Instantiate(itemObjects[2], posWorld, Quaternion.identity, itemCreateTransform);
                         break;
                 }
             }

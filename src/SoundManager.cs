@@ -76,7 +76,7 @@ public class SoundManager : SingletonMonoBehaviourFast<SoundManager>
 
     public void PlaySE(enum_se se)
     {
-        bgmAudioSource.PlayOneShot(seClips[(int)se]);
+        seAudioSource.PlayOneShot(seClips[(int)se]);
     }
 
 }

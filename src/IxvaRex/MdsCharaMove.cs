@@ -30,7 +30,6 @@ namespace IxvaRex
             // only the frame it is pressed.
             m_moveDirection =
                 new Vector3(0, 0, Input.GetAxis("Vertical"));
-            m_moveDirection = transform.TransformDirection(m_moveDirection);
             m_moveDirection *= m_speed;
 
             if (Input.GetButtonDown("Jump"))

@@ -181,8 +181,6 @@ namespace UnityEngine
 
         // Moves along the object's own axes, the engine's default.
         public void Translate(Vector3 translation) => position += rotation * translation;
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
     }
 
     [AttributeUsage(AttributeTargets.Field)]
