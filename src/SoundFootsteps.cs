@@ -88,7 +88,7 @@ public class SoundFootsteps : MonoBehaviour
                     tmpPos.z
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
-            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceD);
+            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceL);
             tmpAudioSource.PlayDelayed(mdsWallSystem.DistanceL / speedOfSound);
         }
         if (mdsWallSystem.DistanceR > 0)
@@ -102,7 +102,7 @@ public class SoundFootsteps : MonoBehaviour
                     tmpPos.z
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
-            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceD);
+            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceR);
             tmpAudioSource.PlayDelayed(mdsWallSystem.DistanceR / speedOfSound);
         }
         if (mdsWallSystem.DistanceF > 0)
@@ -116,7 +116,7 @@ public class SoundFootsteps : MonoBehaviour
                     tmpPos.z + (mdsWallSystem.DistanceF * distanceBias)
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
-            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceD);
+            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceF);
             tmpAudioSource.PlayDelayed(mdsWallSystem.DistanceF / speedOfSound);
         }
         if (mdsWallSystem.DistanceB > 0)
@@ -130,7 +130,7 @@ public class SoundFootsteps : MonoBehaviour
                     tmpPos.z - (mdsWallSystem.DistanceB * distanceBias)
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
-            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceD);
+            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceB);
             tmpAudioSource.PlayDelayed(mdsWallSystem.DistanceB / speedOfSound);
         }
         if (mdsWallSystem.DistanceU > 0)
@@ -144,7 +144,7 @@ public class SoundFootsteps : MonoBehaviour
                     tmpPos.z
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
-            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceD);
+            tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceU);
             tmpAudioSource.PlayDelayed(mdsWallSystem.DistanceU / speedOfSound);
         }
         // Set after scheduling so the rate limit counts from this step.
