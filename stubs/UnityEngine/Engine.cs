@@ -29,7 +29,7 @@ namespace UnityEngine
                 b.started = true;
                 b.Call("Start");
             }
-            foreach (MonoBehaviour b in behaviours.Where(b => b != null))
+            foreach (MonoBehaviour b in behaviours)
             {
                 b.Call("Update");
             }
@@ -117,7 +117,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Space,
         Escape,
         Alpha1,
@@ -173,7 +172,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color)
         {

@@ -75,7 +75,7 @@ namespace UnityEngine
         }
 
         // Rotates about z, then x, then y, as the engine does.
-        public static Quaternion Euler(float x, float y, float z) =>
+        internal static Quaternion Euler(float x, float y, float z) =>
             AngleAxis(y, new Vector3(0, 1, 0)) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, new Vector3(0, 0, 1));
 
         // Faces forward with the world's up as up: a yaw, then a pitch.
@@ -91,7 +91,7 @@ namespace UnityEngine
 
         static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        public static float Angle(Quaternion a, Quaternion b) =>
+        static float Angle(Quaternion a, Quaternion b) =>
             (float)(Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1)) * 360 / Math.PI);
 
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
