@@ -80,10 +80,11 @@ public static class Host
         }
         new GameObject("GameManager").AddComponent<InspectionGameManager>();
 
+        TextAsset mapText = Text("map");
         GameObject map = new GameObject("Map");
         MapSystem mapSystem = map.AddComponent<MapSystem>();
         Engine.Set(mapSystem, "createFlag", true);
-        Engine.Set(mapSystem, "mapText", Text("map"));
+        Engine.Set(mapSystem, "mapText", mapText);
         Engine.Set(mapSystem, "notEntryText", Text("notEntry"));
         Engine.Set(mapSystem, "itemText", Text("item"));
         Engine.Set(mapSystem, "mapObjects", new[] { "DeadEnd", "Straight", "Corner", "T", "Cross", "StartGoal", "Door" }.Select(MapPiece).ToArray());
@@ -105,7 +106,7 @@ public static class Host
         Engine.Set(enemySystem, "enemyCreateTransform", spawner.transform);
 
         // The start cell of the map text, placed as MapSystem places it.
-        int start = Array.IndexOf(Text("map").text.Split(',', '\n'), "2");
+        int start = Array.IndexOf(mapText.text.Split(',', '\n'), "2");
         Vector3 startPos = new Vector3(start % 8 * 5, 0, start / 8 * 5);
         new GameObject("StartPos").transform.position = startPos;
         GameObject player = new GameObject("Player");

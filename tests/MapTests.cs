@@ -67,5 +67,5 @@ public class MapTests
 
     // An 8 x 8 map text: the rows given, each padded with fill.
     static TextAsset Grid(string fill, params string[] rows) => new TextAsset(string.Join("\n", Enumerable.Range(0, 8).Select(y =>
-        string.Join(",", Enumerable.Range(0, 8).Select(x => y < rows.Length && x < rows[y].Split(',').Length ? rows[y].Split(',')[x] : fill)))));
+        string.Join(",", (y < rows.Length ? rows[y].Split(',') : new string[0]).Concat(Enumerable.Repeat(fill, 8)).Take(8)))));
 }

@@ -73,16 +73,14 @@ namespace UnityEngine
                 float near = float.NegativeInfinity, far = float.PositiveInfinity;
                 for (int axis = 0; axis < 3; axis++)
                 {
-                    float o = axis == 0 ? origin.x - c.x : axis == 1 ? origin.y - c.y : origin.z - c.z;
-                    float v = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
-                    float half = (axis == 0 ? box.size.x : axis == 1 ? box.size.y : box.size.z) / 2;
-                    float t1 = (-half - o) / v, t2 = (half - o) / v;
+                    float o = Along(origin - c, axis), v = Along(d, axis), half = Along(box.size, axis) / 2;
                     if (v == 0 && Math.Abs(o) > half)
                     {
                         far = float.NegativeInfinity;
                     }
                     else if (v != 0)
                     {
+                        float t1 = (-half - o) / v, t2 = (half - o) / v;
                         near = Math.Max(near, Math.Min(t1, t2));
                         far = Math.Min(far, Math.Max(t1, t2));
                     }
@@ -94,6 +92,8 @@ namespace UnityEngine
             }
             return hitInfo.distance != float.PositiveInfinity;
         }
+
+        static float Along(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
     }
 }
 
