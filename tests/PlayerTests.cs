@@ -22,20 +22,21 @@ public class PlayerTests
     {
         Host.Start("MainScene");
         Play.Frames(1);
-        // Walls around (10, 0, 5), on the road: left 2, right 3, forward 4 and back 39 away; none above.
-        Wall(new Vector3(7.9f, 0, 5), new Vector3(0.2f, 2, 2));
-        Wall(new Vector3(13.1f, 0, 5), new Vector3(0.2f, 2, 2));
-        Wall(new Vector3(10, 0, 9.1f), new Vector3(2, 2, 0.2f));
+        // Walls around (10, 0, 5), on the road: left 38, right 38.3, forward 38.6, back 39 and up 38.8 away.
+        Wall(new Vector3(-28.1f, 0, 5), new Vector3(0.2f, 2, 2));
+        Wall(new Vector3(48.4f, 0, 5), new Vector3(0.2f, 2, 2));
+        Wall(new Vector3(10, 0, 43.7f), new Vector3(2, 2, 0.2f));
         Wall(new Vector3(10, 0, -34.1f), new Vector3(2, 2, 0.2f));
+        Wall(new Vector3(10, 38.9f, 5), new Vector3(2, 0.2f, 2));
         GameObject.Find("Player").transform.position = new Vector3(10, 0, 5);
         Assert.DoesNotContain("play", Play.Printed(() => Play.Frames(1)));
         string printed = Play.Printed(() => Play.Frames(15));
         Assert.Contains("on Down delay 0.0018 volume 1.00 at (10.00, -0.60, 5.00)", printed);
-        Assert.Contains("on Left delay 0.0059 volume 1.00 at (8.00, 0.00, 5.00)", printed);
-        Assert.Contains("on Right delay 0.0088 volume 1.00 at (13.00, 0.00, 5.00)", printed);
-        Assert.Contains("on Forward delay 0.0118 volume 1.00 at (10.00, 0.00, 9.00)", printed);
+        Assert.Contains("on Left delay 0.1117 volume 0.90 at (-28.00, 0.00, 5.00)", printed);
+        Assert.Contains("on Right delay 0.1126 volume 0.69 at (48.30, 0.00, 5.00)", printed);
+        Assert.Contains("on Forward delay 0.1134 volume 0.44 at (10.00, 0.00, 43.60)", printed);
         Assert.Contains("on Back delay 0.1146 volume 0.00 at (10.00, 0.00, -34.00)", printed);
-        Assert.DoesNotContain("on Up", printed);
+        Assert.Contains("on Up delay 0.1140 volume 0.24 at (10.00, 38.80, 5.00)", printed);
     }
 
     [Fact]
