@@ -133,8 +133,8 @@ public class Enemy : MonoBehaviour
     /// </summary>
     private void NextPoint()
     {
-        // Wraps to 0 after the last point. pointMax must be at least 1 here, or the modulo divides
-        // by zero.
+        // Wraps to 0 after the last point. An enemy given no points stays where it is.
+        if (pointMax == 0) return;
         rootNo      = (rootNo + 1) % pointMax;
         meshAgent.SetDestination(movePoints[rootNo]);
     }
