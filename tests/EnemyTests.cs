@@ -67,9 +67,7 @@ public class EnemyTests
         SingletonMonoBehaviour<InspectionGameManager>.Instance.enemyViewLevel = level;
         if (wall)
         {
-            GameObject g = new GameObject("Wall") { layer = Host.MapLayer };
-            g.transform.position = enemy.transform.position + new Vector3(0, 0, z / 2);
-            g.AddComponent<BoxCollider>().size = new Vector3(4, 2, 0.2f);
+            Play.Wall(enemy.transform.position + new Vector3(0, 0, z / 2), new Vector3(4, 2, 0.2f));
         }
         Assert.Equal(caught, Play.Printed(() => Play.Frames(1)).Contains("SE_EnemyCaughtMe"));
     }

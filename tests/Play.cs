@@ -17,6 +17,14 @@ static class Play
         }
     }
 
+    // A wall on the map pieces' layer: it blocks the enemies' sight and echoes footsteps.
+    public static void Wall(Vector3 position, Vector3 size)
+    {
+        GameObject wall = new GameObject("Wall") { layer = Host.MapLayer };
+        wall.transform.position = position;
+        wall.AddComponent<BoxCollider>().size = size;
+    }
+
     public static string Printed(Action run)
     {
         StringWriter printed = new StringWriter();

@@ -23,11 +23,11 @@ public class PlayerTests
         Host.Start("MainScene");
         Play.Frames(1);
         // Walls around (10, 0, 5), on the road: left 38, right 38.3, forward 38.6, back 39 and up 38.8 away.
-        Wall(new Vector3(-28.1f, 0, 5), new Vector3(0.2f, 2, 2));
-        Wall(new Vector3(48.4f, 0, 5), new Vector3(0.2f, 2, 2));
-        Wall(new Vector3(10, 0, 43.7f), new Vector3(2, 2, 0.2f));
-        Wall(new Vector3(10, 0, -34.1f), new Vector3(2, 2, 0.2f));
-        Wall(new Vector3(10, 38.9f, 5), new Vector3(2, 0.2f, 2));
+        Play.Wall(new Vector3(-28.1f, 0, 5), new Vector3(0.2f, 2, 2));
+        Play.Wall(new Vector3(48.4f, 0, 5), new Vector3(0.2f, 2, 2));
+        Play.Wall(new Vector3(10, 0, 43.7f), new Vector3(2, 2, 0.2f));
+        Play.Wall(new Vector3(10, 0, -34.1f), new Vector3(2, 2, 0.2f));
+        Play.Wall(new Vector3(10, 38.9f, 5), new Vector3(2, 0.2f, 2));
         GameObject.Find("Player").transform.position = new Vector3(10, 0, 5);
         Assert.DoesNotContain("play", Play.Printed(() => Play.Frames(1)));
         string printed = Play.Printed(() => Play.Frames(15));
@@ -59,11 +59,4 @@ public class PlayerTests
     }
 
     static void Frame(float mouseX, params KeyCode[] held) => Engine.Frame(1 / 30f, held, new Vector3(mouseX, 100, 0));
-
-    static void Wall(Vector3 position, Vector3 size)
-    {
-        GameObject wall = new GameObject("Wall");
-        wall.transform.position = position;
-        wall.AddComponent<BoxCollider>().size = size;
-    }
 }
