@@ -17,9 +17,8 @@ public class SoundFootsteps : MonoBehaviour
     public List<AudioClip> concres = new List<AudioClip>();
     public List<GameObject> audioSources = new List<GameObject>();
     int playIndex;
-    Vector3 lastPalyedPos;
+    Vector3 lastPlayedPos;
     float distanceBias = 1f;
-    Vector3 tmpPos;
     GameObject tmpGameObject;
     AudioSource tmpAudioSource;
     void Start()
@@ -27,12 +26,12 @@ public class SoundFootsteps : MonoBehaviour
     }
     private void Update()
     {
-        if (lastPalyedPos != transform.position)
+        if (lastPlayedPos != transform.position)
         {
             // A step plays only after moving more than 1 unit from where the last step played.
-            // lastPalyedPos changes only when a step actually plays, so a rate-limited attempt
+            // lastPlayedPos changes only when a step actually plays, so a rate-limited attempt
             // retries on later frames.
-            if (Vector3.Distance(lastPalyedPos, transform.position) > 1f)
+            if (Vector3.Distance(lastPlayedPos, transform.position) > 1f)
             {
                 PlayFootSteps();
             }
@@ -48,7 +47,7 @@ public class SoundFootsteps : MonoBehaviour
             return;
         }
 
-        lastPalyedPos = transform.position;
+        lastPlayedPos = transform.position;
         for (int i = 0; i < audioSources.Count; i++)
         {
             // Each source takes the next clip in rotation, and playIndex carries over between
@@ -60,15 +59,14 @@ public class SoundFootsteps : MonoBehaviour
         // direction with a non-positive distance stays silent.
         if (mdsWallSystem.DistanceD > 0)
         {
-            tmpPos = Vector3.zero;
             tmpGameObject = audioSources[0];
             // Offsets are from the parent's origin along this direction's axis, scaled by
             // distanceBias.
             tmpGameObject.transform.localPosition
                 = new Vector3(
-                    tmpPos.x,
-                    tmpPos.y - (mdsWallSystem.DistanceD * distanceBias),
-                    tmpPos.z
+                    0,
+                    -mdsWallSystem.DistanceD * distanceBias,
+                    0
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
             // Example: distance 30 gives 3 * log10(10) = 3. The result reaches 0 at 39, and Log10
@@ -79,13 +77,12 @@ public class SoundFootsteps : MonoBehaviour
         }
         if (mdsWallSystem.DistanceL > 0)
         {
-            tmpPos = Vector3.zero;
             tmpGameObject = audioSources[1];
             tmpGameObject.transform.localPosition
                 = new Vector3(
-                    tmpPos.x - (mdsWallSystem.DistanceL * distanceBias),
-                    tmpPos.y,
-                    tmpPos.z
+                    -mdsWallSystem.DistanceL * distanceBias,
+                    0,
+                    0
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
             tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceL);
@@ -93,13 +90,12 @@ public class SoundFootsteps : MonoBehaviour
         }
         if (mdsWallSystem.DistanceR > 0)
         {
-            tmpPos = Vector3.zero;
             tmpGameObject = audioSources[2];
             tmpGameObject.transform.localPosition
                 = new Vector3(
-                    tmpPos.x + (mdsWallSystem.DistanceR * distanceBias),
-                    tmpPos.y,
-                    tmpPos.z
+                    mdsWallSystem.DistanceR * distanceBias,
+                    0,
+                    0
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
             tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceR);
@@ -107,13 +103,12 @@ public class SoundFootsteps : MonoBehaviour
         }
         if (mdsWallSystem.DistanceF > 0)
         {
-            tmpPos = Vector3.zero;
             tmpGameObject = audioSources[3];
             tmpGameObject.transform.localPosition
                 = new Vector3(
-                    tmpPos.x,
-                    tmpPos.y,
-                    tmpPos.z + (mdsWallSystem.DistanceF * distanceBias)
+                    0,
+                    0,
+                    mdsWallSystem.DistanceF * distanceBias
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
             tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceF);
@@ -121,13 +116,12 @@ public class SoundFootsteps : MonoBehaviour
         }
         if (mdsWallSystem.DistanceB > 0)
         {
-            tmpPos = Vector3.zero;
             tmpGameObject = audioSources[4];
             tmpGameObject.transform.localPosition
                 = new Vector3(
-                    tmpPos.x,
-                    tmpPos.y,
-                    tmpPos.z - (mdsWallSystem.DistanceB * distanceBias)
+                    0,
+                    0,
+                    -mdsWallSystem.DistanceB * distanceBias
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
             tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceB);
@@ -135,13 +129,12 @@ public class SoundFootsteps : MonoBehaviour
         }
         if (mdsWallSystem.DistanceU > 0)
         {
-            tmpPos = Vector3.zero;
             tmpGameObject = audioSources[5];
             tmpGameObject.transform.localPosition
                 = new Vector3(
-                    tmpPos.x,
-                    tmpPos.y + (mdsWallSystem.DistanceU * distanceBias),
-                    tmpPos.z
+                    0,
+                    mdsWallSystem.DistanceU * distanceBias,
+                    0
                     );
             tmpAudioSource = tmpGameObject.GetComponent<AudioSource>();
             tmpAudioSource.volume = 3f * Mathf.Log10(40f - mdsWallSystem.DistanceU);
