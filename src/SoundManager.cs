@@ -51,10 +51,7 @@ public class SoundManager : SingletonMonoBehaviourFast<SoundManager>
         if (Input.GetKeyDown(KeyCode.R))
         {
             // Cycles through every seClips index and throws if the list is empty.
-            SoundManager.Instance.PlaySE((enum_se)System.Enum.ToObject(
-                typeof(enum_se),
-                testSoundIndex++ % seClips.Count)
-                );
+            SoundManager.Instance.PlaySE((enum_se)(testSoundIndex++ % seClips.Count));
         }
         
 
