@@ -178,12 +178,12 @@ public class InputController : MonoBehaviour
 
     void MouseMove()
     {
-        Vector3 power = Input.mousePosition;
+        Vector3 mousePos = Input.mousePosition;
         // Horizontal motion drives yaw through ySensitivity, and vertical motion drives pitch,
         // inverted, through xSensitivity. A 10 px move right with ySensitivity 0.2 adds 2 degrees
         // of yaw.
-        _newCameraAngle.y += (power.x - _lastMousePosition.x) * ySensitivity; // 左右
-        _newCameraAngle.x -= (power.y - _lastMousePosition.y) * xSensitivity; // 上下
+        _newCameraAngle.y += (mousePos.x - _lastMousePosition.x) * ySensitivity; // 左右
+        _newCameraAngle.x -= (mousePos.y - _lastMousePosition.y) * xSensitivity; // 上下
         // The angle keeps accumulating while locked, so unlocking jumps to wherever the mouse has
         // since moved it.
         if (!_isMouseLock)
@@ -195,7 +195,7 @@ public class InputController : MonoBehaviour
         {
             _mousePosition = _lockCameraAngle;
         }
-        _lastMousePosition = power;
+        _lastMousePosition = mousePos;
     }
 
     public void SetDefaultCameraAngle(Vector3 defaultCameraAngle,Vector3 centerPos)
