@@ -45,7 +45,7 @@ public class Enemy : MonoBehaviour
     private float searchLength = 10f;      // 索敵距離
 
     private bool  resetFlag = false;
-    private int   rootNo    = 0;
+    private int   pointNo   = 0;
 
     /// <summary>
     /// Appends waypoints in call order. Index 0 is the first one added, and pointMax counts them.
@@ -135,8 +135,8 @@ public class Enemy : MonoBehaviour
     {
         // Wraps to 0 after the last point. An enemy given no points stays where it is.
         if (pointMax == 0) return;
-        rootNo      = (rootNo + 1) % pointMax;
-        meshAgent.SetDestination(movePoints[rootNo]);
+        pointNo     = (pointNo + 1) % pointMax;
+        meshAgent.SetDestination(movePoints[pointNo]);
     }
 
     /// <summary>
@@ -188,10 +188,10 @@ public class Enemy : MonoBehaviour
     void SceneReset()
     {
         transform.position = startPos;
-        rootNo = 0;
+        pointNo = 0;
         resetFlag = false;
         animator.SetTrigger(moveId);
-        // rootNo was reset to 0, so this heads for movePoints[1], or movePoints[0] when there is
+        // pointNo was reset to 0, so this heads for movePoints[1], or movePoints[0] when there is
         // only one point.
         NextPoint();
     }
